@@ -150,14 +150,15 @@ namespace Sellerix.Notification.Data.Models
             string description, byte[] reward,
             int createAt, int? startAt, int? expireAt, int updateAt)
         {
-            // Replaces every stored field. The cached reward dictionary is not cleared, so it can
-            // go stale.
+            // Replaces every stored field, and clears the cached reward dictionary so that it is
+            // decoded again from the new bytes.
             StatusType = statusType;
             Filter = filter;
             Type = type;
             SenderId = senderId;
             Description = description;
             Reward = reward;
+            _rewardDictionary = null;
             CreateAt = createAt;
             StartAt = startAt;
             ExpireAt = expireAt;
